@@ -1,0 +1,20 @@
+using System.Web.Mvc;
+using System.Web.Routing;
+
+namespace DalleLia
+{
+    public class RouteConfig
+    {
+        public static void RegisterRoutes(RouteCollection routes)
+        {
+            routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
+            
+            routes.MapRoute(
+                "Default", // Route name
+                "{controller}/{action}/{id}", // URL with parameters
+                new { controller = "Home", action = "Index", id = UrlParameter.Optional }
+            );
+            
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Linq;
+using System.Security.Cryptography;
+using System.IO;
+
+
+namespace DalleLia.Helpers
+{
+    public static class FileHelper
+    {
+        public static byte[] ReadFully(Stream input)
+        {
+            byte[] buffer = new byte[16 * 1024];
+            using (MemoryStream ms = new MemoryStream())
+            {
+                int read;
+                while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                {
+                    ms.Write(buffer, 0, read);
+                }
+                return ms.ToArray();
+            }
+        }
+    }
+}
