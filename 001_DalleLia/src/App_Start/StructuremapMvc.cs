@@ -6,7 +6,8 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Http.Dependencies;
 using System.Web.Mvc;
-using WebActivator;
+
+[assembly: PreApplicationStartMethod(typeof(DalleLia.App_Start.StructuremapMvc), "Start")]
 
 namespace DalleLia.App_Start
 {

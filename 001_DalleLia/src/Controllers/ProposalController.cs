@@ -31,7 +31,7 @@ namespace DalleLia.Controllers
                     deviation.IsAnonymous = false;
                 }
 
-                deviation.DeviationType = (int)DeviationTypeEnum.DRAFT;
+                deviation.DeviationType = (int)DeviationTypeEnum.Draft;
                 deviation.ProblemToSolve = collection["ProblemToSolve"];
                 deviation.Subject = collection["Subject"];
                 deviation.Solution = collection["MySolution"];
@@ -103,7 +103,7 @@ namespace DalleLia.Controllers
                     deviation.IsAnonymous = false;
                 }
 
-                deviation.DeviationType = (int)DeviationTypeEnum.UNHANDLED;
+                deviation.DeviationType = (int)DeviationTypeEnum.Unhandled;
                 deviation.ProblemToSolve = collection["ProblemToSolve"];
                 deviation.Subject = collection["Subject"];
                 deviation.Solution = collection["MySolution"];
@@ -157,20 +157,20 @@ namespace DalleLia.Controllers
 
         public XmlResult List(int limit, int page, string proposaltype)
         {
-            DeviationTypeEnum selectedType = DeviationTypeEnum.All;
+            DeviationTypeEnum selectedType = DeviationTypeEnum.None;
             switch (proposaltype)
             {
                 case "Draft":
-                    selectedType = DeviationTypeEnum.DRAFT;
+                    selectedType = DeviationTypeEnum.Draft;
                     break;
                 case "Unhandled":
-                    selectedType = DeviationTypeEnum.UNHANDLED;
+                    selectedType = DeviationTypeEnum.Unhandled;
                     break;
                 case "Pending":
-                    selectedType = DeviationTypeEnum.PENDING;
+                    selectedType = DeviationTypeEnum.Pending;
                     break;
                 case "Postponed":
-                    selectedType = DeviationTypeEnum.POSTPONED;
+                    selectedType = DeviationTypeEnum.Postponed;
                     break;
             }
 
@@ -190,21 +190,21 @@ namespace DalleLia.Controllers
             treeitems.Add(new proposaltreeitem()
             {
                 id = "Draft",
-                text = string.Format("Drafts ({0})", mydeviations.Where(p=>p.DeviationType==(int)DeviationTypeEnum.DRAFT && p.DeviationType.HasValue).Count()),
+                text = string.Format("Drafts ({0})", mydeviations.Where(p=>p.DeviationType==(int)DeviationTypeEnum.Draft && p.DeviationType.HasValue).Count()),
                 leaf = true
             });
 
             treeitems.Add(new proposaltreeitem()
             {
                 id = "Unhandled",
-                text = string.Format("Unhandled ({0})", mydeviations.Where(p => p.DeviationType == (int)DeviationTypeEnum.UNHANDLED && p.DeviationType.HasValue).Count()),
+                text = string.Format("Unhandled ({0})", mydeviations.Where(p => p.DeviationType == (int)DeviationTypeEnum.Unhandled && p.DeviationType.HasValue).Count()),
                 leaf=true
             });
 
             treeitems.Add(new proposaltreeitem()
             {
                 id = "Postponed",
-                text = string.Format("Postponed ({0})", mydeviations.Where(p => p.DeviationType == (int)DeviationTypeEnum.POSTPONED && p.DeviationType.HasValue).Count()),
+                text = string.Format("Postponed ({0})", mydeviations.Where(p => p.DeviationType == (int)DeviationTypeEnum.Postponed && p.DeviationType.HasValue).Count()),
                 leaf = true
             });
 

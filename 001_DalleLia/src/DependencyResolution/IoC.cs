@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Web.Http;
 using StructureMap;
 using DalleLia.CommonInterfaces;
@@ -13,7 +13,7 @@ namespace DalleLia.DependencyResolution
     {
         public static IContainer Initialize()
         {
-            ObjectFactory.Initialize(x =>
+            var container = new Container(x =>
             {
                 x.Scan(scan =>
                 {
@@ -28,7 +28,7 @@ namespace DalleLia.DependencyResolution
                 x.For<INewsItemRepository>().Use<NewsItemRepository>();
             });
 
-            return ObjectFactory.Container;
+            return container;
         }
     }
 }

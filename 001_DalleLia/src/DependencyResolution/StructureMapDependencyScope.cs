@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Http.Dependencies;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using StructureMap;
 
 namespace DalleLia.DependencyResolution

@@ -9,8 +9,8 @@ namespace DalleLia.Data.Models
     /// view and model contains the same simple fields
     /// </summary>
     [ExplicitColumns]
-    [TableName("DeviationsStateView")]
-    public class DeviationsStateView : Record<DeviationsStateView>
+    [TableName("DeviationsView")]
+    public class DeviationsView : Record<DeviationsView>
     {
         private int _Id;
         [Column]

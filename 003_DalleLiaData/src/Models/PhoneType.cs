@@ -1,0 +1,29 @@
+using ConnectionStringDB;
+using PetaPoco;
+
+namespace DalleLia.Data.Models
+{
+    /// <summary>
+    /// model for phonetypes table
+    /// </summary>
+    [ExplicitColumns]
+    [TableName("PhoneTypes")]
+    [PrimaryKey("Id")]
+    public class PhoneType : Record<PhoneType>
+    {
+        private int _Id;
+        [Column]
+        public int Id
+        {
+            get { return _Id; }
+            set { _Id = value; MarkColumnModified("Id"); }
+        }
+        private string _Name;
+        [Column]
+        public string Name
+        {
+            get { return _Name; }
+            set { _Name = value; MarkColumnModified("Name"); }
+        }
+    }
+}
