@@ -32,6 +32,10 @@ namespace DalleLia.Data.Business.Services
             // test for maybe null user
             if (user == null)
                 throw new Exception("Wrong username or password.");
+            // record the login on the user
+            user.LastLogin = DateTime.Now;
+            user.NumberOfLogin = (user.NumberOfLogin ?? 0) + 1;
+            _repository.Update(user, user.Id);
             return true;
         }
     }
