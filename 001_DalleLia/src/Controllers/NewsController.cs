@@ -15,6 +15,7 @@ namespace DalleLia.Controllers
         public ActionResult Index(int? limit, int? page)
         {
             var items = NewsItemRepository.GetPagedPublished(limit.HasValue? limit.Value : 20, page.HasValue? page.Value : 1);
+            SetConfigs();
             return View(items);
         }
       
