@@ -107,7 +107,9 @@ if [ "$MODE" = test ]; then
   sql dallelia -e "INSERT INTO users (Username, Password, Firstname, Lastname, Created, CreatedBy)
     VALUES ('tester', MD5('tester-password'), 'Tess', 'Tester', NOW(), 'run.sh');
     INSERT INTO userroles (UserId, RoleId) SELECT Id, 1 FROM users WHERE Username = 'tester';"
-  DALLELIA_URL="http://127.0.0.1:$HTTP_PORT" dotnet test "$ROOT/tests/DalleLia.Tests/DalleLia.Tests.csproj" -nologo
+  DALLELIA_URL="http://127.0.0.1:$HTTP_PORT" \
+  DALLELIA_DB="Server=127.0.0.1;Port=$DB_PORT;Database=dallelia;User ID=dallelia;Password=dallelia" \
+    dotnet test "$ROOT/tests/DalleLia.Tests/DalleLia.Tests.csproj" -nologo
 else
   echo "DalleLia runs at http://127.0.0.1:$HTTP_PORT/"
   wait
