@@ -16,6 +16,7 @@ else
   DATA_DIR=${DATA_DIR:-$ROOT/.data}
 fi
 RUN="$DATA_DIR/run"
+DB="Server=127.0.0.1;Port=$DB_PORT;Database=dallelia;User ID=dallelia;Password=dallelia;SslMode=None"
 PIDS=()
 
 stop() {
@@ -56,7 +57,7 @@ start_db() {
   fi
   cat > "$WEB/ConnectionStrings.config" <<EOF
 <connectionStrings>
-  <add name="ConnectionStringDB" providerName="MySqlConnector" connectionString="Server=127.0.0.1;Port=$DB_PORT;Database=dallelia;User ID=dallelia;Password=dallelia;SslMode=None" />
+  <add name="ConnectionStringDB" providerName="MySqlConnector" connectionString="$DB" />
 </connectionStrings>
 EOF
 }
@@ -108,7 +109,7 @@ if [ "$MODE" = test ]; then
     VALUES ('tester', MD5('tester-password'), 'Tess', 'Tester', NOW(), 'run.sh');
     INSERT INTO userroles (UserId, RoleId) SELECT Id, 1 FROM users WHERE Username = 'tester';"
   DALLELIA_URL="http://127.0.0.1:$HTTP_PORT" \
-  DALLELIA_DB="Server=127.0.0.1;Port=$DB_PORT;Database=dallelia;User ID=dallelia;Password=dallelia" \
+  DALLELIA_DB="$DB" \
     dotnet test "$ROOT/tests/DalleLia.Tests/DalleLia.Tests.csproj" -nologo
 else
   echo "DalleLia runs at http://127.0.0.1:$HTTP_PORT/"
