@@ -193,7 +193,8 @@ namespace PetaPoco
         public object Insert(object poco)
         {
             var table = TableInfo.FromPoco(poco.GetType());
-            var columns = Columns(poco.GetType()).Where(p => !IsKey(p, table)).ToList();
+            var mapped = Columns(poco.GetType()).ToList();
+            var columns = mapped.Where(p => !IsKey(p, table)).ToList();
             var sql = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", table.TableName,
                 string.Join(", ", columns.Select(p => p.Name)), string.Join(", ", columns.Select((p, i) => "@" + i)));
             object id;
@@ -202,7 +203,7 @@ namespace PetaPoco
                 Command(connection, sql, columns.Select(p => p.GetValue(poco)).ToArray()).ExecuteNonQuery();
                 id = Command(connection, "SELECT LAST_INSERT_ID()").ExecuteScalar();
             }
-            var key = Columns(poco.GetType()).FirstOrDefault(p => IsKey(p, table));
+            var key = mapped.FirstOrDefault(p => IsKey(p, table));
             if (key != null)
                 key.SetValue(poco, ChangeType(id, key.PropertyType));
             return id;
