@@ -24,7 +24,8 @@ public class UserTests
         Assert.Equal(2, Assert.Single(Client.Rows("select RoleId from userroles where UserId=@0", id))["RoleId"]);
         Assert.NotEqual("pw", Client.Rows("select Password from users where Id=@0", id)[0]["Password"]);
 
-        Client.Data(await tester.Post("/User/Settings", ("Id", id.ToString()), ("Firstname", "Renamed"), ("City", "Oslo"), ("PhoneType1", "2")));
+        var updated = Client.Data(await tester.Post("/User/Settings", ("Id", id.ToString()), ("Firstname", "Renamed"), ("City", "Oslo"), ("PhoneType1", "2")));
+        Assert.Equal("", updated.GetProperty("Password").GetString());
         var saved = Client.Data(await tester.GetJson("/User/Settings/" + id));
         Assert.Equal(("Renamed", ""), (saved.GetProperty("Firstname").GetString(), saved.GetProperty("Password").GetString()));
         var row = Client.Rows("select City, PhoneType1 from users where Id=@0", id)[0];
@@ -32,17 +33,32 @@ public class UserTests
         Assert.Equal(username, Client.Data(await user.GetJson("/User/Settings")).GetProperty("Username").GetString());
     }
 
+    [Fact]
+    public async Task A_user_changes_only_its_own_settings()
+    {
+        var tester = await Client.Tester();
+        var (user, id, _) = await tester.NewUser();
+        var (_, otherId, otherName) = await tester.NewUser();
+        Client.Data(await user.Post("/User/Settings", ("Id", id.ToString()), ("Firstname", "Self")));
+        Assert.Equal("You can only change your own settings.",
+            Client.Error(await user.Post("/User/Settings", ("Id", otherId.ToString()), ("NewPassword", "x"), ("PasswordConfirm", "x"))));
+        await Client.SignedIn(otherName, "pw");
+    }
+
     [Theory]
-    [InlineData("", "pw", "pw", "", "Username cannot be blank!")]
-    [InlineData("tester", "pw", "pw", "", "A user with tester does already exists.")]
-    [InlineData(null, "pw", "other", "", "Passwords does not match.")]
-    [InlineData(null, "pw", "pw", "two", "Is not a number")]
-    public async Task Settings_refuses_bad_input(string? username, string password, string confirm, string phoneType, string message)
+    [InlineData("", "2", "pw", "pw", "", "Username cannot be blank!")]
+    [InlineData("tester", "2", "pw", "pw", "", "A user with tester does already exists.")]
+    [InlineData(null, "", "pw", "pw", "", "Need to set role for the user.")]
+    [InlineData(null, "2", "pw", "other", "", "Passwords does not match.")]
+    [InlineData(null, "2", "pw", "pw", "two", "Is not a number")]
+    public async Task Settings_refuses_bad_input(string? username, string roleId, string password, string confirm, string phoneType, string message)
     {
         var client = await Client.Tester();
-        var result = await client.Post("/User/Settings", ("Username", username ?? "u" + Guid.NewGuid().ToString("N")[..10]),
-            ("RoleId", "2"), ("NewPassword", password), ("PasswordConfirm", confirm), ("PhoneType1", phoneType));
+        username ??= "u" + Guid.NewGuid().ToString("N")[..10];
+        var result = await client.Post("/User/Settings", ("Username", username),
+            ("RoleId", roleId), ("NewPassword", password), ("PasswordConfirm", confirm), ("PhoneType1", phoneType));
         Assert.Equal(message, Client.Error(result));
+        Assert.Equal(username == "tester" ? 1 : 0, Client.Rows("select Id from users where Username=@0", username).Count);
     }
 
     [Fact]

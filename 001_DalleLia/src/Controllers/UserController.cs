@@ -48,13 +48,21 @@ namespace DalleLia.Controllers
 
                User item;
                if (id.HasValue)
+               {
+                   if (id.Value != this.UserContext().UserId && !this.User.IsInRole("Administrator"))
+                       throw new Exception("You can only change your own settings.");
+
                    item = UserRepository.GetById(id.Value);
+               }
                else
                {
                    var username = collection["Username"];
 
                    if (string.IsNullOrEmpty(username))
                        throw new Exception("Username cannot be blank!");
+
+                   if (!roleId.HasValue)
+                       throw new Exception("Need to set role for the user.");
 
                    if (UserRepository.GetByUsername(username) != null)
                        throw new Exception(string.Format("A user with {0} does already exists.", username));
@@ -118,7 +126,8 @@ namespace DalleLia.Controllers
                    UserRepository.Insert(item);
                    UserRepository.AddToRole(item, roleId.Value);
                }
-               
+
+               item.Password = string.Empty;
                return Success(item);
            }
            catch (System.Exception ex)
@@ -138,7 +147,8 @@ namespace DalleLia.Controllers
            else
                item = UserRepository.GetViewByUsername(this.User.Identity.Name);
 
-           item.Password = string.Empty;
+           if (item != null)
+               item.Password = string.Empty;
 
            return Json(new { Success = true, Data = item }, JsonRequestBehavior.AllowGet);
        }
