@@ -38,6 +38,8 @@ public class ProposalTests
     {
         var (client, _, _) = await (await Client.Tester()).NewUser();
         var draftId = Client.Data(await client.Post("/Proposal/SaveDraft", ("Subject", "draft"))).GetProperty("Id").GetInt32();
+        Assert.Equal("You can only submit your own deviations.",
+            Client.Error(await (await Client.Tester()).Post("/Proposal/SaveAndSubmit", ("Id", draftId.ToString()), ("Subject", "taken"))));
         var submitted = Client.Data(await client.Post("/Proposal/SaveAndSubmit", ("Id", draftId.ToString()), ("Subject", "submitted")));
         Assert.Equal((draftId, 2), (submitted.GetProperty("Id").GetInt32(), submitted.GetProperty("DeviationType").GetInt32()));
         var newId = Client.Data(await client.Post("/Proposal/SaveAndSubmit", ("Subject", "new"))).GetProperty("Id").GetInt32();

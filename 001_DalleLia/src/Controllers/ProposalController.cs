@@ -87,6 +87,12 @@ namespace DalleLia.Controllers
                 if (id.HasValue && id.Value > 0)
                 {
                     deviation = DeviationRepository.GetById(id.Value);
+
+                    if (deviation == null)
+                        throw new Exception("Deviation does not exists.");
+
+                    if (!DeviationRepository.GetByUserId(this.UserContext().UserId).Any(p => p.Id == deviation.Id))
+                        throw new Exception("You can only submit your own deviations.");
                 }
                 else
                 {
@@ -108,8 +114,11 @@ namespace DalleLia.Controllers
                 deviation.Subject = collection["Subject"];
                 deviation.Solution = collection["MySolution"];
 
-                deviation.Created = DateTime.Now;
-                deviation.CreatedBy = User.Identity.Name;
+                if (deviation.Id == 0)
+                {
+                    deviation.Created = DateTime.Now;
+                    deviation.CreatedBy = User.Identity.Name;
+                }
 
                 deviation.Updated = DateTime.Now;
                 deviation.UpdatedBy = User.Identity.Name;
