@@ -6,7 +6,7 @@
 # Settings: HTTP_PORT (8080), DB_PORT (3307), FCGI_PORT (9000), DATA_DIR (.data)
 set -euo pipefail
 ROOT=$(cd "$(dirname "$0")" && pwd)
-WEB="$ROOT/001_DalleLia/src"
+WEB="$ROOT/DalleLia"
 MODE=${1:-start}
 if [ "$MODE" = test ]; then
   HTTP_PORT=${HTTP_PORT:-8181} DB_PORT=${DB_PORT:-3317} FCGI_PORT=${FCGI_PORT:-9101}
@@ -37,7 +37,7 @@ install() {
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq --no-install-recommends \
       mono-fastcgi-server4 nginx-light mariadb-server curl >/dev/null
   fi
-  dotnet build "$ROOT/001_DalleLia/DalleLia.csproj" -nologo -v q
+  dotnet build "$WEB/DalleLia.csproj" -nologo -v q
 }
 
 start_db() {
@@ -53,7 +53,7 @@ start_db() {
   if ! sql -e "use dallelia" 2>/dev/null; then
     sql -e "CREATE DATABASE dallelia; CREATE USER dallelia@'127.0.0.1' IDENTIFIED BY 'dallelia';
       GRANT ALL ON dallelia.* TO dallelia@'127.0.0.1';"
-    sql dallelia < "$ROOT/003_DalleLiaData/schema.sql"
+    sql dallelia < "$ROOT/DalleLia.Data/schema.sql"
   fi
   cat > "$WEB/ConnectionStrings.config" <<EOF
 <connectionStrings>
