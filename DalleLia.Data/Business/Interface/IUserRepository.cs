@@ -29,9 +29,6 @@ namespace DalleLia.Data.Business.Interface
         UsersView GetResponsibleUserByDepartment(int departmentId);
         PetaPoco.Page<Department> GetPagedDepartments(int limit, int page);
         void SaveDepartment(Department department);
-        /// <summary>
-        /// The parameter is a department id, as UserRepository names it departmentId.
-        /// </summary>
-        Department GetDepartmentById(int p);
+        Department GetDepartmentById(int departmentId);
     }
 }
