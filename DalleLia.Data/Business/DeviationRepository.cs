@@ -24,8 +24,7 @@ namespace DalleLia.Data.Business
 
         public IEnumerable<Deviation> GetAll()
         {
-            var data = Query(DEFAULT_SELECT_QUERY);
-            return data;
+            return Query(DEFAULT_SELECT_QUERY);
         }
 
         public IEnumerable<DeviationsView> GetByUserId(int userId)
@@ -51,14 +50,12 @@ namespace DalleLia.Data.Business
 
         public Page<DeviationsView> GetPagedView(int limit, int page, DeviationTypeEnum deviationType, int? userId)
         {
-            // deviation type filter
-            int dType = (int)deviationType;
             Sql query = Sql.Builder;
             query.Append(DEFAULT_VIEW_SELECT_QUERY);
             // None (0) turns off type filtering. Any other value filters on the exact type number.
-            if (dType != (int)DeviationTypeEnum.None)
+            if (deviationType != DeviationTypeEnum.None)
             {
-                query.Where("DeviationType=@0", dType);
+                query.Where("DeviationType=@0", (int)deviationType);
             }
             // Where calls chain with AND. Each call numbers its own @0 parameter, so reusing @0 is
             // valid.

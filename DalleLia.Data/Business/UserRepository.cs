@@ -29,13 +29,12 @@ namespace DalleLia.Data.Business
 
         public User AuthenticateUser(string username, string password)
         {
-            User user = null;
             // get has of password
             var hash = SecurityHelper.GetHash(password);
             var data = Query("select * from usersview where username=@0 and password=@1", username, hash);
             if (data.Count() > 0)
                 return data.FirstOrDefault();
-            return user;
+            return null;
         }
 
         public void RegisterUser(User user)
@@ -55,8 +54,7 @@ namespace DalleLia.Data.Business
 
         public IEnumerable<User> GetAll()
         {
-            var data = Query("select * from usersview");
-            return data;
+            return Query("select * from usersview");
         }
 
         public string[] GetRoles(string username)
@@ -75,8 +73,7 @@ namespace DalleLia.Data.Business
 
         public IEnumerable<PhoneType> GetPhoneTypes()
         {
-            var data = db.Fetch<PhoneType>("select * from phonetypes");
-            return data;
+            return db.Fetch<PhoneType>("select * from phonetypes");
         }
 
 

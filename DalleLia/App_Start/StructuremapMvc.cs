@@ -18,7 +18,7 @@ namespace DalleLia.App_Start
     {
         public static void Start()
         {
-            var container = (IContainer)IoC.Initialize();
+            var container = IoC.Initialize();
          
             DependencyResolver.SetResolver(new StructureMapDependencyResolver(container));
 

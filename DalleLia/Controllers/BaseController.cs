@@ -30,8 +30,7 @@ namespace DalleLia.Controllers
         public UserContext UserContext()
         {
             var user = UserRepository.GetByUsername(User.Identity.Name);
-            var context = new UserContext(user);
-            return context;
+            return new UserContext(user);
         }
 
 
@@ -89,14 +88,12 @@ namespace DalleLia.Controllers
 
         protected XmlResult PagedResult<T>(Page<T> pagedObject)
         {
-            var result = new XmlResult(pagedObject);
-            return result;
+            return new XmlResult(pagedObject);
         }
 
         protected ActionResult PagedViewResult<T>(Page<T> pagedObject)
         {
-            var result = View(pagedObject);
-            return result;
+            return View(pagedObject);
         }
     }
 }
